@@ -207,8 +207,7 @@ namespace CWOutlookShare
 
 				// Setting Created to one past every user's last event makes each restored contact
 				// look newer than any user has processed, so all users pull it again. An empty
-				// Users table gives a MAX of null; what GetSingleInt returns then is not shown
-				// here.
+				// Users table gives a MAX of null, which GetSingleInt reads as 0.
 				int intRows = OLEDBAccess.ExecuteQuery("UPDATE Contacts SET Deleted = 0, Created = " + 
 					intLastEvent.ToString() + " WHERE Deleted > 0");
 
